@@ -1711,7 +1711,7 @@ namespace Quanorio
                     // element names it is configured for.
                     xmlSerializer.Serialize(sw, objToSerialize, xmlSerializerNameSpace);
                     serializedObject = sw.ToString();
-                    serializedObject = serializedObject.Substring(41);
+                    serializedObject = serializedObject.Substring(serializedObject.IndexOf('<', 1));
                 }
             }
             catch
