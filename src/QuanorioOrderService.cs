@@ -945,8 +945,18 @@ namespace Quanorio
             }
             finally
             {
-                // Only the reference is dropped here. The client is neither closed nor aborted in
-                // this method.
+                // The client is closed, or aborted when it has faulted or cannot close.
+                if (quanorioService != null)
+                {
+                    try
+                    {
+                        quanorioService.Close();
+                    }
+                    catch
+                    {
+                        quanorioService.Abort();
+                    }
+                }
                 quanorioService = null;
             }
             return quanorioResponse;
@@ -1206,6 +1216,17 @@ namespace Quanorio
             }
             finally
             {
+                if (quanorioService != null)
+                {
+                    try
+                    {
+                        quanorioService.Close();
+                    }
+                    catch
+                    {
+                        quanorioService.Abort();
+                    }
+                }
                 quanorioService = null;
             }
             return quanorioResponse;
@@ -1495,9 +1516,10 @@ namespace Quanorio
             // All non-digits are stripped first. For example, "(555) 123.4567" becomes
             // "5551234567". A null number throws ArgumentNullException.
             string formattedPhoneNumber = Regex.Replace(phoneNumber, @"[^\d]", string.Empty);
-            // The greedy groups take up to 3, 3 and 4 digits. For example, "5551234567" gives
-            // "555-123-4567" and "1234567" gives "123-456-7". An empty digit string is left empty.
-            formattedPhoneNumber = Regex.Replace(formattedPhoneNumber, @"(\d{1,3})(\d{0,3})(\d{0,4})", "$1-$2-$3");
+            // One match, ending at the last digit, takes greedy groups of up to 3, 3 and 4 digits.
+            // For example, "5551234567" gives "555-123-4567", "1234567" gives "123-456-7" and
+            // "15551234567" gives "1555-123-4567". An empty digit string is left empty.
+            formattedPhoneNumber = Regex.Replace(formattedPhoneNumber, @"(\d{1,3})(\d{0,3})(\d{0,4})$", "$1-$2-$3");
             return formattedPhoneNumber;
         }
 		

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using MarsFramework.Entities;
 using MarsFramework.Interfaces;
 using Obvifen.MMS.Entities.Common;
@@ -84,6 +85,14 @@ namespace Quanorio.Tests
 
             Assert.Equal("MISSING_REQUIRED_FIELD", status.StatusMessage);
             Assert.Equal("MethodId is missing.", status.DetailedMessage.Single());
+        }
+
+        [Fact]
+        public void CreateAccountFormatsAPhoneNumberWithACountryCodeAsOneNumber()
+        {
+            MethodInfo formatPhoneNumber = typeof(QuanorioOrderService).GetMethod("FormatPhoneNumber", BindingFlags.NonPublic | BindingFlags.Static);
+
+            Assert.Equal("1217-555-0142", formatPhoneNumber.Invoke(null, new object[] { "+1 (217) 555-0142" }));
         }
 
         [Fact]
