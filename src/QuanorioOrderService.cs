@@ -1613,7 +1613,7 @@ namespace Quanorio
                     XmlReader reader = XmlReader.Create(new StringReader(message));
 
                     if (ConfigurationManager.AppSettings["SensitiveInfo"] != null)
-                        sensitiveInfo = ConfigurationManager.AppSettings["SensitiveInfo"].ToString();
+                        sensitiveInfo = ConfigurationManager.AppSettings["SensitiveInfo"];
 
                     // returnXml is set only inside this block, so a missing SensitiveInfo setting
                     // makes the method return an empty string rather than the message.
@@ -1635,10 +1635,10 @@ namespace Quanorio
                                 // skipped without notice.
                                 if (sensitiveDetails != null && sensitiveDetails.Length > 3)
                                 {
-                                    namespace_name = sensitiveDetails[0].ToString();
-                                    name = sensitiveDetails[1].ToString();
-                                    name_level = sensitiveDetails[2].ToString();
-                                    action = sensitiveDetails[3].ToString();
+                                    namespace_name = sensitiveDetails[0];
+                                    name = sensitiveDetails[1];
+                                    name_level = sensitiveDetails[2];
+                                    action = sensitiveDetails[3];
 
                                     int unitDepth = 0;
 
@@ -1784,15 +1784,13 @@ namespace Quanorio
         {
             try
             {
-                string quanorio = "Quanorio";
                 // The service code is "Quanorio." plus the operation name, for example
                 // "Quanorio.createAccount". The client name always comes from marsEvent, whatever
                 // parent is passed.
-                this.providerEvent = this.InitializeEvent(quanorio + "." + operationName, this.marsEvent.ClientName, parentEvent);
-                MMSEvent mmsPEvent = this.providerEvent as MMSEvent;
+                this.providerEvent = this.InitializeEvent("Quanorio." + operationName, this.marsEvent.ClientName, parentEvent);
                 // The event is recorded once at start and again by UpdateProviderEvent at
                 // completion. Both writes go through CreateEvent with the same EventID.
-                EventServiceHelper.CreateEvent(mmsPEvent);
+                EventServiceHelper.CreateEvent(this.providerEvent as MMSEvent);
             }
             catch
             {
@@ -1808,8 +1806,7 @@ namespace Quanorio
                 // carries the outcome of the call.
                 this.providerEvent.EndDateTime = System.DateTime.Now;
                 this.providerEvent.Mode = mode;
-                MMSEvent mmsPEvent = this.providerEvent as MMSEvent;
-                EventServiceHelper.CreateEvent(mmsPEvent);
+                EventServiceHelper.CreateEvent(this.providerEvent as MMSEvent);
             }
             catch
             {
