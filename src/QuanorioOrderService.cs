@@ -945,18 +945,7 @@ namespace Quanorio
             }
             finally
             {
-                // The client is closed, or aborted when it has faulted or cannot close.
-                if (quanorioService != null)
-                {
-                    try
-                    {
-                        quanorioService.Close();
-                    }
-                    catch
-                    {
-                        quanorioService.Abort();
-                    }
-                }
+                CloseClient(quanorioService);
                 quanorioService = null;
             }
             return quanorioResponse;
@@ -1216,22 +1205,32 @@ namespace Quanorio
             }
             finally
             {
-                if (quanorioService != null)
-                {
-                    try
-                    {
-                        quanorioService.Close();
-                    }
-                    catch
-                    {
-                        quanorioService.Abort();
-                    }
-                }
+                CloseClient(quanorioService);
                 quanorioService = null;
             }
             return quanorioResponse;
         }
         
+        /// <summary>
+        /// Closes the Quanorio client, or aborts it when it has faulted or cannot close. A client
+        /// that was never created is left alone.
+        /// </summary>
+        /// <param name="quanorioService"></param>
+        private static void CloseClient(AccountManagementApiWebServiceImplClient quanorioService)
+        {
+            if (quanorioService != null)
+            {
+                try
+                {
+                    quanorioService.Close();
+                }
+                catch
+                {
+                    quanorioService.Abort();
+                }
+            }
+        }
+
         /// <summary>
         /// Maps a Quanorio error response to an MMS service status
         /// </summary>
